@@ -528,8 +528,8 @@ namespace SimpleDungeon
                 }
                 else
                 {
-                    Monster mon = RegionMap[player_loc_x, player_loc_y].GetMonster();
-                    RegionMap[x, y].attackPlayer(ref mon);
+                    Region hero = RegionMap[player_loc_x, player_loc_y];
+                    RegionMap[x, y].attackMonster(ref hero);
                     return false;
                 }
             }
@@ -539,8 +539,8 @@ namespace SimpleDungeon
                 {
                     // The item is applied to the hero and removed from the cell, and then the hero
                     // moves onto the cell.
-                    RegionMap[x, y].player_pickup(RegionMap[player_loc_x, player_loc_y].GetMonster());
-                    RegionMap[x, y].RemoveItem();
+                    Region hero = RegionMap[player_loc_x, player_loc_y];
+                    RegionMap[x, y].useItem(ref hero);
                     return true;
                 }
                 else
