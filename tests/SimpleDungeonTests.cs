@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Linq;
+using SimpleDungeon;
+using Xunit;
+
+public class SimpleDungeonTests
+{
+    static readonly Terrain Dirt = new Terrain("Dirt", '.', false, false, false, "", "Dirt floor.");
+    static readonly Terrain Wall = new Terrain("Wall", '#', true, true, false, "", "A stone wall.");
+    static readonly Terrain Door = new Terrain("Door", 'd', false, true, true, "", "An old door.");
+
+    static Monster Hero()
+    {
+        return new Monster("Hero", '@', 1, 1000, 50, 2, "", "It is you.");
+    }
+
+    static string Row(string section, params string[] fields)
+    {
+        string[] names = section == "TERRAIN"
+            ? new[] { "NAME", "INDICATOR", "OBSTRUCT_PATH", "OBSTRUCT_VIEW", "BREAKABLE", "FILENAME", "DESC" }
+            : section == "ITEM"
+            ? new[] { "NAME", "INDICATOR", "USABLE", "POWER", "POINTS", "FILENAME", "DESC" }
+            : new[] { "NAME", "INDICATOR", "MOVEMENT", "OFFENSE", "DEFENSE", "VIEW_RANGE", "FILENAME", "DESC" };
+        return "<" + section + ">" + string.Concat(names.Select((name, i) => "<" + name + ">" + fields[i] + "</" + name + ">")) + "</" + section + ">";
+    }
+
+    // Plays a game as Program does, in a folder holding a map whose last two rows start with
+    // "d]wrQ" and "@", walls all round, and returns what it drew.
+    static string Play(string keys, out string unread)
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "dungeon" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "objects.xml"), "<OBJECTS><TERRAINS>"
+            + Row("TERRAIN", "Dirt", ".", "False", "False", "False", "", "Dirt floor.")
+            + Row("TERRAIN", "Wall", "#", "True", "True", "False", "", "A stone wall.")
+            + Row("TERRAIN", "Door", "d", "False", "True", "True", "", "An old door.")
+            + Row("TERRAIN", "Water", "w", "False", "False", "False", "", "Shallow water.")
+            + "</TERRAINS><ITEMS>"
+            + Row("ITEM", "Shield", "]", "True", "DEFENSE", "10", "", "You found a shield.")
+            + "</ITEMS><MONSTERS>"
+            + Row("MONSTER", "Hero", "@", "1", "1000", "50", "2", "", "It is you.")
+            + Row("MONSTER", "Rat", "r", "1", "40", "1", "2", "", "A rat.")
+            + Row("MONSTER", "Queen", "Q", "1", "40", "1", "2", "", "The queen.")
+            + "</MONSTERS></OBJECTS>");
+        string walls = new string('#', 80) + "\n";
+        File.WriteAllText(Path.Combine(folder, "map.txt"), string.Concat(Enumerable.Repeat(walls, 98))
+            + "d]wrQ" + new string('#', 75) + "\n@" + new string('#', 79) + "\n");
+
+        string working = Directory.GetCurrentDirectory();
+        TextReader input = Console.In;
+        TextWriter output = Console.Out;
+        StringReader keyboard = new StringReader(keys);
+        StringWriter screen = new StringWriter();
+        try
+        {
+            Directory.SetCurrentDirectory(folder);
+            Console.SetIn(keyboard);
+            Console.SetOut(screen);
+            Game game = new Game();
+            game.InitGame();
+            game.Play();
+        }
+        finally
+        {
+            Console.SetIn(input);
+            Console.SetOut(output);
+            Directory.SetCurrentDirectory(working);
+            Directory.Delete(folder, true);
+        }
+        unread = keyboard.ReadToEnd();
+        return screen.ToString();
+    }
+
+    const string Up = "\x1b[A", Down = "\x1b[B", Right = "\x1b[C", Left = "\x1b[D";
+
+    [Fact]
+    public void HeroWalksPicksUpKillsAndWinsTheGame()
+    {
+        string unread;
+        string screen = Play(Up + string.Concat(Enumerable.Repeat(Right, 20)), out unread);
+
+        Assert.StartsWith("\x1b[2J\x1b[H", screen);
+        Assert.Contains("\x1b[29;3H@", screen);
+        Assert.Contains("\x1b[30;1Ho:1000 d:50 :Simple Dungeon : Save the Princess", screen);
+        Assert.Contains(":An old door.", screen);
+        Assert.Contains(":You found a shield.", screen);
+        Assert.Contains(":Rat has been killed.", screen);
+        Assert.EndsWith(":You win.\x1b[31;1H\n", screen);
+        Assert.NotEqual("", unread);
+    }
+
+    [Fact]
+    public void EdgeAndWallsStopTheHeroAndEscapeEndsTheGame()
+    {
+        string unread;
+        string screen = Play(Left + Down + Right + "\x1b" + Up, out unread);
+
+        string[] frames = screen.Split(new[] { "\x1b[2J" }, StringSplitOptions.None);
+        string lastFrame = frames[frames.Length - 2];
+        Assert.Contains("\x1b[29;3H@", lastFrame);
+        Assert.Contains(":A stone wall.", lastFrame);
+        Assert.Equal(Up, unread);
+    }
+
+    [Fact]
+    public void AttackMonsterNotesItKillsItAtZeroDefenseAndWinsOnQ()
+    {
+        Region hero = new Region(Dirt, Hero(), null);
+        Region orc = new Region(Dirt, new Monster("Orc", 'o', 1, 40, 100000, 2, "", "An orc."), null);
+        Region rat = new Region(Dirt, new Monster("Rat", 'r', 1, 40, 1, 2, "", "A rat."), null);
+        Region queen = new Region(Dirt, new Monster("Queen", 'Q', 1, 40, 1, 2, "", "The queen."), null);
+
+        orc.attackMonster(ref hero);
+        Assert.True(orc.hasMonster());
+        Assert.Equal("An orc.", hero.GetMonster().GetNote());
+
+        rat.attackMonster(ref hero);
+        Assert.False(rat.hasMonster());
+        Assert.Equal("Rat has been killed.", hero.GetMonster().GetNote());
+        Assert.False(hero.GetMonster().HasWon());
+
+        queen.attackMonster(ref hero);
+        Assert.False(queen.hasMonster());
+        Assert.Equal("You win.", hero.GetMonster().GetNote());
+        Assert.True(hero.GetMonster().HasWon());
+    }
+
+    [Fact]
+    public void UseItemRaisesTheStatsOfItsPowerAndIsUsedUp()
+    {
+        Monster monster = new Monster("Hero", '@', 1, 100, 20, 2, "", "");
+        Region hero = new Region(Dirt, monster, null);
+        Region sword = new Region(Dirt, null, new Item("Sword", '/', true, "OFFENSE", 5, "", "A sword."));
+
+        sword.useItem(ref hero);
+        Assert.Equal(new[] { 105, 20 }, new[] { monster.GetOffense(), monster.GetDefense() });
+        Assert.Equal("A sword.", monster.GetNote());
+        Assert.False(sword.hasItem());
+
+        new Region(Dirt, null, new Item("Shield", ']', true, "DEFENSE", 5, "", "")).useItem(ref hero);
+        Assert.Equal(new[] { 105, 25 }, new[] { monster.GetOffense(), monster.GetDefense() });
+
+        new Region(Dirt, null, new Item("Elixir", '!', true, "ALL", 5, "", "")).useItem(ref hero);
+        Assert.Equal(new[] { 110, 30 }, new[] { monster.GetOffense(), monster.GetDefense() });
+    }
+
+    [Fact]
+    public void DoorsLetOnlyTheHeroByAndWallsStopEveryone()
+    {
+        Monster hero = Hero();
+        Monster rat = new Monster("Rat", 'r', 1, 40, 1, 2, "", "");
+
+        Assert.True(Door.isPassable(hero));
+        Assert.Equal("An old door.", hero.GetNote());
+        Assert.False(Wall.isPassable(hero));
+        Assert.Equal("A stone wall.", hero.GetNote());
+
+        Assert.False(Door.isPassable(rat));
+        Assert.True(Dirt.isPassable(rat));
+        Assert.False(Wall.isPassable(rat));
+        Assert.Equal("", rat.GetNote());
+    }
+
+    [Fact]
+    public void AwakeMonsterBesideTheHeroTurnsToHimAndASleepingOneStays()
+    {
+        Monster rat = new Monster("Rat", 'r', 1, 40, 1, 2, "", "");
+        Assert.Equal(0, rat.Move(5, 5, 6, 5));
+
+        rat.Awaken();
+        Assert.Equal(4, rat.Move(5, 5, 6, 5));
+        Assert.Equal(2, rat.Move(5, 5, 4, 5));
+        Assert.Equal(1, rat.Move(5, 5, 5, 6));
+        Assert.Equal(3, rat.Move(5, 5, 5, 4));
+    }
+}
