@@ -26,8 +26,8 @@ public class SimpleDungeonTests
     }
 
     // Plays a game as Program does, in a folder holding a map whose last two rows start with
-    // "d]wrQ" and "@", walls all round, and returns what it drew.
-    static string Play(string keys, out string unread)
+    // row98 and "@", walls all round, and returns what it drew.
+    static string Play(string row98, int heroDefense, string keys, out string unread)
     {
         string folder = Path.Combine(Path.GetTempPath(), "dungeon" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
@@ -39,13 +39,13 @@ public class SimpleDungeonTests
             + "</TERRAINS><ITEMS>"
             + Row("ITEM", "Shield", "]", "True", "DEFENSE", "10", "", "You found a shield.")
             + "</ITEMS><MONSTERS>"
-            + Row("MONSTER", "Hero", "@", "1", "1000", "50", "2", "", "It is you.")
+            + Row("MONSTER", "Hero", "@", "1", "1000", heroDefense.ToString(), "2", "", "It is you.")
             + Row("MONSTER", "Rat", "r", "1", "40", "1", "2", "", "A rat.")
             + Row("MONSTER", "Queen", "Q", "1", "40", "1", "2", "", "The queen.")
             + "</MONSTERS></OBJECTS>");
         string walls = new string('#', 80) + "\n";
         File.WriteAllText(Path.Combine(folder, "map.txt"), string.Concat(Enumerable.Repeat(walls, 98))
-            + "d]wrQ" + new string('#', 75) + "\n@" + new string('#', 79) + "\n");
+            + row98 + new string('#', 80 - row98.Length) + "\n@" + new string('#', 79) + "\n");
 
         string working = Directory.GetCurrentDirectory();
         TextReader input = Console.In;
@@ -78,7 +78,7 @@ public class SimpleDungeonTests
     public void HeroWalksPicksUpKillsAndWinsTheGame()
     {
         string unread;
-        string screen = Play(Up + string.Concat(Enumerable.Repeat(Right, 20)), out unread);
+        string screen = Play("d]wrQ", 50, Up + string.Concat(Enumerable.Repeat(Right, 20)), out unread);
 
         Assert.StartsWith("\x1b[2J\x1b[H", screen);
         Assert.Contains("\x1b[29;3H@", screen);
@@ -94,13 +94,23 @@ public class SimpleDungeonTests
     public void EdgeAndWallsStopTheHeroAndEscapeEndsTheGame()
     {
         string unread;
-        string screen = Play(Left + Down + Right + "\x1b" + Up, out unread);
+        string screen = Play("d]wrQ", 50, Left + Down + Right + "\x1b" + Up, out unread);
 
         string[] frames = screen.Split(new[] { "\x1b[2J" }, StringSplitOptions.None);
         string lastFrame = frames[frames.Length - 2];
         Assert.Contains("\x1b[29;3H@", lastFrame);
         Assert.Contains(":A stone wall.", lastFrame);
         Assert.Equal(Up, unread);
+    }
+
+    [Fact]
+    public void AwakeMonsterAttacksTheHeroBesideItAndTheGameEndsAtZeroDefense()
+    {
+        string unread;
+        string screen = Play("dwr", 1, Up + Right + "xxxxx", out unread);
+
+        Assert.EndsWith(" d:0 :Shallow water.\x1b[31;1H\n", screen);
+        Assert.NotEqual("", unread);
     }
 
     [Fact]
