@@ -99,6 +99,8 @@ public class SimpleDungeonTests
         string[] frames = screen.Split(new[] { "\x1b[2J" }, StringSplitOptions.None);
         string lastFrame = frames[frames.Length - 2];
         Assert.Contains("\x1b[29;3H@", lastFrame);
+        Assert.Contains("\x1b[21;19H#", lastFrame);
+        Assert.DoesNotContain("\x1b[21;23H", lastFrame);
         Assert.Contains(":A stone wall.", lastFrame);
         Assert.Equal(Up, unread);
     }
