@@ -107,7 +107,7 @@ public static class Blitz3DSDK
             int arrow = Console.In.Read() - 'A';
             if (arrow >= 0 && arrow < 4)
             {
-                return new[] { 28, 29, 30, 31 }[arrow];
+                return 28 + arrow;
             }
         }
         return c;
