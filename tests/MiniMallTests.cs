@@ -147,6 +147,18 @@ public class MiniMallTests : IDisposable
         Assert.Equal(ShopType.Floor, Game.ShopTypeButton.ShopType);
         Assert.Equal(inMall + 2, mall.ShopsInMall.Count);
         Assert.Equal(400m, mall.Money);
+        Assert.Equal(552m, mall.GetShopTypeValue(ShopType.Floor));
+
+        // With Floor chosen, a shop turns back into floor for one floor cost and a floor is free.
+        mall.Money = 4000;
+        Shop food = mall.ShopsArrray[41, 30];
+        food.ShopType = ShopType.Food;
+        food.ChangeType();
+        mall.ShopsArrray[42, 30].ChangeType();
+        Assert.Equal(ShopType.Floor, food.ShopType);
+        Assert.Equal(2000m, mall.Money);
+        Assert.Equal(inMall + 2, mall.ShopsInMall.Count);
+        mall.Money = 400;
 
         Game.ShopTypeButton.SetShopType(ShopType.Clothing);
         Shop floor = mall.ShopsArrray[40, 30];

@@ -147,7 +147,8 @@ namespace game
             foreach (Sprite sprite in Shops)
             {
                 Shop shop = (Shop)sprite;
-                value ++;
+                if (shop.ShopType == shopType)
+                    value ++;
             }
 
             return value;

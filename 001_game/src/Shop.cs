@@ -81,9 +81,8 @@ namespace game
 
         /// <summary>
         /// Nothing tiles never change. A non-wall tile takes the selected type if it differs and
-        /// the cost can be paid. A wall, or any tile while Floor is selected, is charged the floor
-        /// cost, becomes floor and turns bordering Nothing tiles into walls, so the mall grows
-        /// outward.
+        /// the cost can be paid. A wall is charged the floor cost, becomes floor and turns
+        /// bordering Nothing tiles into walls, so the mall grows outward.
         /// </summary>
         public void ChangeType()
         {
@@ -94,9 +93,9 @@ namespace game
                     ShopType = Game.ShopTypeButton.ShopType;
                     UpdateSurface(true);
                 }
-                // ShopType here may already be the type just bought above, so this test sees the
-                // updated value.
-                if (ShopType == ShopType.Wall || Game.ShopTypeButton.ShopType == ShopType.Floor)
+                // Only a wall grows the mall: a tile bought above, or already floor, is not charged
+                // again.
+                if (ShopType == ShopType.Wall)
                 {
                     
                     if (Mall.TakeOffMoney(ShopType.Floor))
