@@ -135,8 +135,10 @@ namespace game
             // Interface update
             Surface interfaceSurface = new Surface("shop.png");
             // The bar surface is rebuilt from the image every tick so old money and cost text does
-            // not linger under new text.
+            // not linger under new text; the old one and the image are freed.
+            interfaceBar.Surface.Dispose();
             interfaceBar.Surface = interfaceSurface.CreateStretchedSurface(new Size(800, 50));
+            interfaceSurface.Dispose();
 
             rects = interfaceBar.Surface.Blit(Intefaces);
             interfaceBar.Surface.Update(rects);
@@ -149,6 +151,8 @@ namespace game
             screen.Blit(s, screen.Rectangle);
 
             screen.Update();
+            collageS.Dispose();
+            s.Dispose();
         }
 
         public void QuitButtons(object sender, KeyboardEventArgs e)

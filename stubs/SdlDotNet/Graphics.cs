@@ -28,14 +28,15 @@ namespace SdlDotNet.Graphics
     }
 
     /// <summary>
-    /// Wraps a native SDL surface. Surfaces the program makes are freed once no longer used; the
-    /// screen belongs to SDL and is only shown by Update.
+    /// Wraps a native SDL surface. Surfaces the program makes are freed by Dispose, or once no
+    /// longer used; the screen belongs to SDL and is only shown by Update.
     /// </summary>
-    public class Surface
+    public class Surface : IDisposable
     {
         internal readonly IntPtr Handle;
         readonly bool owned;
         readonly long bytes;
+        bool disposed;
 
         public Surface(string file) : this(Check(SdlImage.IMG_Load(file)), true)
         {
@@ -68,11 +69,18 @@ namespace SdlDotNet.Graphics
 
         ~Surface()
         {
-            if (owned)
+            Dispose();
+        }
+
+        public void Dispose()
+        {
+            if (owned && !disposed)
             {
                 Sdl.SDL_FreeSurface(Handle);
                 GC.RemoveMemoryPressure(bytes);
             }
+            disposed = true;
+            GC.SuppressFinalize(this);
         }
 
         internal static IntPtr Check(IntPtr handle)

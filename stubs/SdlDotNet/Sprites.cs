@@ -79,7 +79,8 @@ namespace SdlDotNet.Graphics.Sprites
     }
 
     /// <summary>
-    /// Text drawn with a font, drawn again whenever its text or colour is set.
+    /// Text drawn with a font, drawn again whenever its text or colour is set; the old drawing is
+    /// freed then.
     /// </summary>
     public class TextSprite : Sprite
     {
@@ -111,6 +112,10 @@ namespace SdlDotNet.Graphics.Sprites
         void Render()
         {
             IntPtr rendered = SdlTtf.TTF_RenderText_Blended(font.Handle, text, new Sdl.SDL_Color(color.R, color.G, color.B));
+            if (Surface != null)
+            {
+                Surface.Dispose();
+            }
             Surface = new Surface(Surface.Check(rendered), true);
         }
     }
