@@ -29,7 +29,9 @@ namespace game
 		private Shop _currentShop;
 
 		//pathing
-		private Random random = new Random();
+		// One generator for all shoppers: clock-seeded ones made in the same tick, such as a
+		// couple's, would make the same choices.
+		private static Random random = new Random();
 		private ArrayList transitionSteps = new ArrayList();
 		
 		public Minimalist(MinimalistType type, decimal budget, Point position)
@@ -714,7 +716,7 @@ namespace game
 				{
 					int onOpenList = openList.IndexOf(n);
 					
-					if (onOpenList > 0)
+					if (onOpenList >= 0)
 					{
 						// Check if the node on open list has a lower cost then the checkNode. If it does, then
 						// don't bother to update and continue with successor.
@@ -726,7 +728,7 @@ namespace game
 					
 					int onClosedList = closedList.IndexOf(n);
 					
-					if (onClosedList > 0)
+					if (onClosedList >= 0)
 					{
 						// Check if the node on closed list has a lower cost then the checkNode. If it does, then
 						// don't bother to update and continue with successor.
