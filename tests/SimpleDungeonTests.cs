@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using SimpleDungeon;
 using Xunit;
 
@@ -25,9 +26,9 @@ public class SimpleDungeonTests
         return "<" + section + ">" + string.Concat(names.Select((name, i) => "<" + name + ">" + fields[i] + "</" + name + ">")) + "</" + section + ">";
     }
 
-    // Plays a game as Program does, in a folder holding a map whose last two rows start with
-    // row98 and "@", walls all round, and returns what it drew.
-    static string Play(string row98, int heroDefense, string keys, out string unread)
+    // Plays a game as Program does, in a folder holding a map whose last rows start with rows,
+    // the last one with "@", walls all round, and returns what it drew.
+    static string Play(int heroDefense, string keys, out string unread, params string[] rows)
     {
         string folder = Path.Combine(Path.GetTempPath(), "dungeon" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
@@ -43,9 +44,8 @@ public class SimpleDungeonTests
             + Row("MONSTER", "Rat", "r", "1", "40", "1", "2", "", "A rat.")
             + Row("MONSTER", "Queen", "Q", "1", "40", "1", "2", "", "The queen.")
             + "</MONSTERS></OBJECTS>");
-        string walls = new string('#', 80) + "\n";
-        File.WriteAllText(Path.Combine(folder, "map.txt"), string.Concat(Enumerable.Repeat(walls, 98))
-            + row98 + new string('#', 80 - row98.Length) + "\n@" + new string('#', 79) + "\n");
+        File.WriteAllText(Path.Combine(folder, "map.txt"), string.Concat(Enumerable.Repeat(new string('#', 80) + "\n", 100 - rows.Length))
+            + string.Concat(rows.Select(row => row + new string('#', 80 - row.Length) + "\n")));
 
         string working = Directory.GetCurrentDirectory();
         TextReader input = Console.In;
@@ -78,7 +78,7 @@ public class SimpleDungeonTests
     public void HeroWalksPicksUpKillsAndWinsTheGame()
     {
         string unread;
-        string screen = Play("d]wrQ", 50, Up + string.Concat(Enumerable.Repeat(Right, 20)), out unread);
+        string screen = Play(50, Up + string.Concat(Enumerable.Repeat(Right, 20)), out unread, "d]wrQ", "@");
 
         Assert.StartsWith("\x1b[2J\x1b[H", screen);
         Assert.Contains("\x1b[29;3H@", screen);
@@ -94,7 +94,7 @@ public class SimpleDungeonTests
     public void EdgeAndWallsStopTheHeroAndEscapeEndsTheGame()
     {
         string unread;
-        string screen = Play("d]wrQ", 50, Left + Down + Right + "\x1b" + Up, out unread);
+        string screen = Play(50, Left + Down + Right + "\x1b" + Up, out unread, "d]wrQ", "@");
 
         string[] frames = screen.Split(new[] { "\x1b[2J" }, StringSplitOptions.None);
         string lastFrame = frames[frames.Length - 2];
@@ -109,10 +109,38 @@ public class SimpleDungeonTests
     public void AwakeMonsterAttacksTheHeroBesideItAndTheGameEndsAtZeroDefense()
     {
         string unread;
-        string screen = Play("dwr", 1, Up + Right + "xxxxx", out unread);
+        string screen = Play(1, Up + Right + "xxxxx", out unread, "dwr", "@");
 
         Assert.EndsWith(" d:0 :Shallow water.\x1b[31;1H\n", screen);
         Assert.NotEqual("", unread);
+    }
+
+    [Fact]
+    public void AChasingMonsterMovesOneCellATurn()
+    {
+        // The rat wakes in the room's top left corner, two cells from the hero, and chases him down
+        // and right to the bottom right corner; the screen shows rows 85 to 99 and columns 0 to 14.
+        string[] room = new[] { "#r......" }.Concat(Enumerable.Repeat("#.......", 8)).Concat(new[] { "@......." }).ToArray();
+        string keys = string.Concat(Enumerable.Repeat(Right, 3)) + string.Concat(Enumerable.Repeat(Up, 7))
+            + string.Concat(Enumerable.Repeat(Right + Down, 4)) + Down + Down + "xxxxxxxxxxxxxxx\x1b";
+        string unread;
+        string screen = Play(50, keys, out unread, room);
+
+        int lastX = -1, lastY = -1, moves = 0;
+        foreach (string frame in screen.Split(new[] { "\x1b[2J" }, StringSplitOptions.None))
+        {
+            Match rat = Regex.Match(frame, "\x1b\\[(\\d+);(\\d+)Hr");
+            int x = rat.Success ? (int.Parse(rat.Groups[2].Value) - 3) / 4 : -1;
+            int y = rat.Success ? (int.Parse(rat.Groups[1].Value) - 1) / 2 + 85 : -1;
+            if (lastX >= 0 && x >= 0 && (x != lastX || y != lastY))
+            {
+                moves++;
+                Assert.Equal(1, Math.Abs(x - lastX) + Math.Abs(y - lastY));
+            }
+            lastX = x;
+            lastY = y;
+        }
+        Assert.True(moves >= 3);
     }
 
     [Fact]
@@ -136,6 +164,17 @@ public class SimpleDungeonTests
         Assert.False(queen.hasMonster());
         Assert.Equal("You win.", hero.GetMonster().GetNote());
         Assert.True(hero.GetMonster().HasWon());
+    }
+
+    [Fact]
+    public void AMonsterUnder17OffenseStillHitsForOneAndABeatenHeroTakesNoMoreAttacks()
+    {
+        Monster weak = new Monster("Rat", 'r', 1, 16, 1, 2, "", "");
+        Assert.Equal(1, weak.GetAttackDamage());
+
+        Region hero = new Region(Dirt, new Monster("Hero", '@', 1, 1000, 0, 2, "", ""), null);
+        hero.attackPlayer(ref weak);
+        Assert.Equal(new[] { 15, 0 }, new[] { weak.GetOffense(), hero.GetMonster().GetDefense() });
     }
 
     [Fact]

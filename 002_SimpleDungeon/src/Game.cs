@@ -56,22 +56,23 @@ namespace SimpleDungeon
             char[,] GameMap = new char[100, 80];
             // Each text line is one map row. A map longer than 100 lines or wider than 80
             // characters overruns GameMap.
-            StreamReader sr = File.OpenText("map.txt");
-            
-            int i = 0;
-            // Peek returns -1 at end of stream, which ends the loop.
-            while (sr.Peek() > 0)
+            using (StreamReader sr = File.OpenText("map.txt"))
             {
-                string map_line = sr.ReadLine();
-                int j = 0;
-                foreach (char indicator in map_line)
+                int i = 0;
+                // Peek returns -1 at end of stream, which ends the loop.
+                while (sr.Peek() > 0)
                 {
-                    // Short lines leave their remaining cells as '\0'. That character matches no
-                    // definition unless one uses it.
-                    GameMap[i, j] = indicator;
-                    j++;
+                    string map_line = sr.ReadLine();
+                    int j = 0;
+                    foreach (char indicator in map_line)
+                    {
+                        // Short lines leave their remaining cells as '\0'. That character matches
+                        // no definition unless one uses it.
+                        GameMap[i, j] = indicator;
+                        j++;
+                    }
+                    i++; 
                 }
-                i++; 
             }
 
             // Cells are built only after LoadObjects has filled the definition lists, so InitGame
@@ -346,7 +347,9 @@ namespace SimpleDungeon
         public void MoveMonsters()
         {
             // The whole map is scanned each turn. A null region here throws, so every map cell
-            // must resolve to a region.
+            // must resolve to a region. A monster that has moved down or right is not moved again
+            // when the scan reaches its new cell.
+            List<Monster> moved = new List<Monster>();
             for (int i = 0; i < 100; i++)
             {
                 for (int j = 0; j < 80; j++)
@@ -355,8 +358,9 @@ namespace SimpleDungeon
                     if (RegionMap[j, i].GetMonster() != null)
                     {
                         // and if it is awake
-                        if (RegionMap[j, i].GetMonster().isAwake() && !RegionMap[j, i].GetMonster().isHero())
+                        if (RegionMap[j, i].GetMonster().isAwake() && !RegionMap[j, i].GetMonster().isHero() && !moved.Contains(RegionMap[j, i].GetMonster()))
                         {
+                            moved.Add(RegionMap[j, i].GetMonster());
                             // ask the monster if the hero can be seen
                             int dir = RegionMap[j, i].GetMonster().Move(player_loc_x, player_loc_y, j, i);
                             if (dir == 1)

@@ -104,8 +104,8 @@ internal class Monster
 				}
 				else if (val == 0)
 				{
-					// Next(0, 4) can return 0, which means the monster stays put this turn.
-					rand_move = RandomNumber(0, 4); // 0 - 3.
+					// Next(0, 5) can return 0, which means the monster stays put this turn.
+					rand_move = RandomNumber(0, 5); // 0 - 4.
 				}
 				return rand_move;
 			}
@@ -126,21 +126,22 @@ internal class Monster
 		return mWon;
 	}
 
+	// One generator for all monsters: clock-seeded ones made close together return the same
+	// values.
+	private static Random mRandom = new Random();
+
 	private int RandomNumber(int min, int max)
 	{
-		// A new Random is seeded from the clock on every call, so calls made close together can
-		// return the same value.
-		Random num = new Random();
-		return num.Next(min, max);
+		return mRandom.Next(min, max);
 	}
 	
 	public int GetAttackDamage()
 	{
 		double dmg_conv = mOffense * 0.03;
 		// Random.Next excludes its upper bound, so with mOffense 100 the cap is
-		// Convert.ToInt32(3.0) = 3 and damage is 1 or 2. The attacker's own offense drops by the
-		// damage dealt.
-		int dmg = RandomNumber(1, Convert.ToInt32(dmg_conv));
+		// Convert.ToInt32(3.0) = 3 and damage is 1 or 2. Below 17 offense the cap would be 0, so it
+		// is kept at 1 and damage is 1. The attacker's own offense drops by the damage dealt.
+		int dmg = RandomNumber(1, Math.Max(1, Convert.ToInt32(dmg_conv)));
 		RemoveOffense(dmg);
 		return dmg;
 	}

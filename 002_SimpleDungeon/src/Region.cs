@@ -42,20 +42,24 @@ internal class Region
 		else return false;
 	}
 	
+	// One generator for all rolls: clock-seeded ones made close together return the same values.
+	private static Random mRandom = new Random();
+
 	private int RandomNumber(int min, int max)
 	{
-		Random num = new Random();
-		return num.Next(min, max);
+		return mRandom.Next(min, max);
 	}
 
 	public void attackPlayer(ref Monster m)
 	{
+		// A hero already at zero defense has lost, and the ratio below would divide by zero.
+		if (mMonster.GetDefense() <= 0) return;
+
 		double a;
 		a = (Convert.ToDouble(m.GetOffense()) / Convert.ToDouble(mMonster.GetDefense())) * 100;
 		
 		// Ratio is attacker offense over defender defense times 100, and a hit needs a roll of 10
-		// or more. With a floored at 20 the chance is at least one in two. A zero defense gives
-		// infinity, which Convert.ToInt32 cannot convert.
+		// or more. With a floored at 20 the chance is at least one in two.
 		if (a < 10) a = 20;
 		if (RandomNumber(0, Convert.ToInt32(a)) >= 10)
 		{
