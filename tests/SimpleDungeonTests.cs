@@ -118,10 +118,11 @@ public class SimpleDungeonTests
     [Fact]
     public void AChasingMonsterMovesOneCellATurn()
     {
-        // The rat wakes in the room's top left corner, two cells from the hero, and chases him down
-        // and right to the bottom right corner; the screen shows rows 85 to 99 and columns 0 to 14.
-        string[] room = new[] { "#r......" }.Concat(Enumerable.Repeat("#.......", 8)).Concat(new[] { "@......." }).ToArray();
-        string keys = string.Concat(Enumerable.Repeat(Right, 3)) + string.Concat(Enumerable.Repeat(Up, 7))
+        // The hero comes in by the door. The rat wakes in the room's top left corner, two cells
+        // from him, and chases him down and right to the bottom right corner; the screen shows
+        // rows 85 to 99 and columns 0 to 14.
+        string[] room = new[] { "#r......" }.Concat(Enumerable.Repeat("#.......", 8)).Concat(new[] { "@d" }).ToArray();
+        string keys = Right + Up + Right + Right + string.Concat(Enumerable.Repeat(Up, 6))
             + string.Concat(Enumerable.Repeat(Right + Down, 4)) + Down + Down + "xxxxxxxxxxxxxxx\x1b";
         string unread;
         string screen = Play(50, keys, out unread, room);
