@@ -88,12 +88,12 @@ public class MiniMallTests : IDisposable
         Game.game.Run();
 
         Assert.Equal(3, ticks);
-        Assert.Equal(ShopType.Clothing, Game.Mall.ShopsArrray[40, 30].ShopType);
+        Assert.Equal(ShopType.Clothing, Game.Mall.ShopsArray[40, 30].ShopType);
         Assert.Equal(9500m, Game.Mall.Money);
         Assert.Equal(ShopType.Electronics, Game.ShopTypeButton.ShopType);
-        Assert.Equal(ShopType.Floor, Game.Mall.ShopsArrray[35, 25].ShopType);
-        Assert.Equal(ShopType.Wall, Game.Mall.ShopsArrray[30, 25].ShopType);
-        Assert.Equal(ShopType.Nothing, Game.Mall.ShopsArrray[30, 29].ShopType);
+        Assert.Equal(ShopType.Floor, Game.Mall.ShopsArray[35, 25].ShopType);
+        Assert.Equal(ShopType.Wall, Game.Mall.ShopsArray[30, 25].ShopType);
+        Assert.Equal(ShopType.Nothing, Game.Mall.ShopsArray[30, 29].ShopType);
     }
 
     // Runs the event loop after the key, ending it at the first tick if the key did not.
@@ -137,7 +137,7 @@ public class MiniMallTests : IDisposable
     public void ChangeTypeGrowsTheMallFromAWallAndKeepsATileWhenMoneyFallsShort()
     {
         Mall mall = NewMall(2400);
-        Shop wall = mall.ShopsArrray[35, 20];
+        Shop wall = mall.ShopsArray[35, 20];
         int inMall = mall.ShopsInMall.Count;
 
         wall.ChangeType();
@@ -151,23 +151,23 @@ public class MiniMallTests : IDisposable
 
         // With Floor chosen, a shop turns back into floor for one floor cost and a floor is free.
         mall.Money = 4000;
-        Shop food = mall.ShopsArrray[41, 30];
+        Shop food = mall.ShopsArray[41, 30];
         food.ShopType = ShopType.Food;
         food.ChangeType();
-        mall.ShopsArrray[42, 30].ChangeType();
+        mall.ShopsArray[42, 30].ChangeType();
         Assert.Equal(ShopType.Floor, food.ShopType);
         Assert.Equal(2000m, mall.Money);
         Assert.Equal(inMall + 2, mall.ShopsInMall.Count);
         mall.Money = 400;
 
         Game.ShopTypeButton.SetShopType(ShopType.Clothing);
-        Shop floor = mall.ShopsArrray[40, 30];
+        Shop floor = mall.ShopsArray[40, 30];
         floor.ChangeType();
         Assert.Equal(ShopType.Floor, floor.ShopType);
         Assert.Equal(400m, mall.Money);
 
-        mall.ShopsArrray[10, 10].ChangeType();
-        Assert.Equal(ShopType.Nothing, mall.ShopsArrray[10, 10].ShopType);
+        mall.ShopsArray[10, 10].ChangeType();
+        Assert.Equal(ShopType.Nothing, mall.ShopsArray[10, 10].ShopType);
     }
 
     [Fact]
@@ -201,7 +201,7 @@ public class MiniMallTests : IDisposable
         }
 
         Assert.Same(entrance, shopper.ShopsBeenTo[1]);
-        Assert.DoesNotContain(cells, cell => mall.ShopsArrray[cell.X, cell.Y].ShopType == ShopType.Wall);
+        Assert.DoesNotContain(cells, cell => mall.ShopsArray[cell.X, cell.Y].ShopType == ShopType.Wall);
         Assert.Contains(cells, cell => cell.X < 30 && cell.Y > 20);
     }
 
@@ -212,7 +212,7 @@ public class MiniMallTests : IDisposable
         for (int x = 40; x < 44; x++)
         {
             for (int y = 25; y < 29; y++)
-                mall.ShopsArrray[x, y].ShopType = ShopType.Clothing;
+                mall.ShopsArray[x, y].ShopType = ShopType.Clothing;
         }
         for (int i = 0; i < 5; i++)
             mall.AddMinimalist(new Minimalist(MinimalistType.Female, 200, new Point(0, 290)));

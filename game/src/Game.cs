@@ -21,7 +21,7 @@ namespace game
         public static Mall Mall;
         
         public static SdlDotNet.Graphics.Sprites.SpriteCollection master = new SdlDotNet.Graphics.Sprites.SpriteCollection();
-        public static SdlDotNet.Graphics.Sprites.SpriteCollection Intefaces = new SdlDotNet.Graphics.Sprites.SpriteCollection();
+        public static SdlDotNet.Graphics.Sprites.SpriteCollection Interfaces = new SdlDotNet.Graphics.Sprites.SpriteCollection();
         public static bool updateInterface = true;
 
         public static Game game;
@@ -65,7 +65,7 @@ namespace game
             // Money given here is set again to 10000 further down, so the later value is the one
             // in force at start.
             Mall = new Mall("Norvifen Mall", 10000, mallSurface, new Point(0,0), new Size(200,200));
-            // Must run before anything reads ShopsArrray, since Shop neighbour lookups index into
+            // Must run before anything reads ShopsArray, since Shop neighbour lookups index into
             // it.
             Mall.InitializeShops();
             master.Add(Mall);
@@ -89,21 +89,21 @@ namespace game
                 screen.Update();
 
             // Interface
-            Intefaces.EnableMouseButtonEvent();
+            Interfaces.EnableMouseButtonEvent();
             
             ShopTypeButton = new ShopTypeButton(new Point(50, 10));
-            Intefaces.Add(ShopTypeButton);
+            Interfaces.Add(ShopTypeButton);
     
             MoneyText moneyText = new MoneyText(new Point(700, 10));
-            Intefaces.Add(moneyText);
+            Interfaces.Add(moneyText);
                 
             CostText costText = new CostText(new Point(150, 10));
-            Intefaces.Add(costText);
+            Interfaces.Add(costText);
 
             Sprite logo = new Sprite(new Surface("logo.png"), new Point(300, 0));
-            Intefaces.Add(logo);
+            Interfaces.Add(logo);
 
-            Intefaces.EnableTickEvent();
+            Interfaces.EnableTickEvent();
             
             Mall.Money = 10000;
 
@@ -140,7 +140,7 @@ namespace game
             interfaceBar.Surface = interfaceSurface.CreateStretchedSurface(new Size(800, 50));
             interfaceSurface.Dispose();
 
-            rects = interfaceBar.Surface.Blit(Intefaces);
+            rects = interfaceBar.Surface.Blit(Interfaces);
             interfaceBar.Surface.Update(rects);
 
             // The play area goes at the origin and the bar at its own position (0,550), then one

@@ -22,7 +22,7 @@ namespace game
         public SpriteCollection Minimalists;
         public int Speed = 5;
 
-        public Shop[,] ShopsArrray;
+        public Shop[,] ShopsArray;
 
         public SpriteCollection TextMessages;
         public bool shopSurfaceUpdated = true;
@@ -48,13 +48,13 @@ namespace game
         public void InitializeShops()
         {
             // 80x55 tiles of 10 pixels cover the 800x550 play area.
-            ShopsArrray = new Shop[80, 55];
+            ShopsArray = new Shop[80, 55];
             for (int i = 0; i < 80; i++)
             {   
                 for (int j = 0; j < 55; j++)
                 {
-                    ShopsArrray[i, j] = new Shop(new Point(i * 10, j * 10), ShopType.Nothing);
-                    Shops.Add(ShopsArrray[i, j]);
+                    ShopsArray[i, j] = new Shop(new Point(i * 10, j * 10), ShopType.Nothing);
+                    Shops.Add(ShopsArray[i, j]);
                 }
             }
 
@@ -164,8 +164,8 @@ namespace game
 
             // A new Random each tick can repeat values when ticks come close together, since it is
             // seeded from the clock.
-            Random s = new Random();
-            int moneyConst = s.Next(10);
+            Random random = new Random();
+            int moneyConst = random.Next(10);
 
             if (moneyConst < 5)
             {
@@ -175,33 +175,33 @@ namespace game
 
                 for (int i = 0; i < n; i++)
                 {
-                    int positionConst = s.Next(4);
+                    int positionConst = random.Next(4);
                     Point BirthPosition = new Point(0,0);
 
                     if (positionConst < 2)
                     {
                         // x,y: 0, n*10
-                        if (s.Next(2) == 1)
+                        if (random.Next(2) == 1)
                         {
                             // Spawn points snap down to the 10-pixel grid; x 780 and the range
                             // below 540 keep them inside the map.
-                            BirthPosition = new Point(0, (s.Next(540) / 10) * 10);
+                            BirthPosition = new Point(0, (random.Next(540) / 10) * 10);
                         }
                         else
                         {
-                            BirthPosition = new Point(780, (s.Next(540) / 10) * 10);
+                            BirthPosition = new Point(780, (random.Next(540) / 10) * 10);
                         }
                     }
                     else
                     {
                         // n*10,0
-                        if (s.Next(2) == 1)
+                        if (random.Next(2) == 1)
                         {
-                            BirthPosition = new Point((s.Next(780) / 10) * 10, 0);
+                            BirthPosition = new Point((random.Next(780) / 10) * 10, 0);
                         }
                         else
                         {
-                            BirthPosition = new Point((s.Next(780) / 10) *10, 540);
+                            BirthPosition = new Point((random.Next(780) / 10) *10, 540);
                         }
                     }
 
@@ -211,7 +211,7 @@ namespace game
                     {
                         // A 1 in 15 chance makes a female and a male together, the male placed on
                         // the tile beside her and linked as Girlfriend.
-                        if (s.Next(15) == 14)
+                        if (random.Next(15) == 14)
                         {
                             Minimalist girl = new Minimalist(MinimalistType.Female, 200, BirthPosition);
                             Point manPosition = new Point(0, 0);
@@ -235,7 +235,7 @@ namespace game
                         }
                         else
                         {
-                            Minimalist newMinimalist = new Minimalist((MinimalistType)(s.Next(2) == 1 ? 1 : 0), 200, BirthPosition);
+                            Minimalist newMinimalist = new Minimalist((MinimalistType)(random.Next(2) == 1 ? 1 : 0), 200, BirthPosition);
                             AddMinimalist(newMinimalist);
                         }
                     }
@@ -253,7 +253,7 @@ namespace game
             { throw new ArgumentNullException("args"); }
             if (args.Button == MouseButton.PrimaryButton && args.X > 0 && args.X < 800 && args.Y > 0 && args.Y < 550)
             {
-                ShopsArrray[args.X/10, args.Y/10].ChangeType();
+                ShopsArray[args.X/10, args.Y/10].ChangeType();
             }
         }
 
@@ -269,7 +269,7 @@ namespace game
             { 
                 if (args.X > 0 && args.X < 800 && args.Y > 0 && args.Y < 550)
                 {
-                    ShopsArrray[args.X / 10, args.Y / 10].ChangeType();
+                    ShopsArray[args.X / 10, args.Y / 10].ChangeType();
                 }
             }
             else if (args.Button == MouseButton.SecondaryButton)

@@ -24,7 +24,7 @@ namespace game
 			if(y < 0 || y > maxHeight)
 				return -1;
 				
-			if (!CurrentMinimalist.CanEnter(Game.Mall.ShopsArrray[x,y]))
+			if (!CurrentMinimalist.CanEnter(Game.Mall.ShopsArray[x,y]))
 				return -1;
 			
 			return 1;

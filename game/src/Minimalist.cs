@@ -71,7 +71,7 @@ namespace game
 		/// </summary>
 		public Shop GetCurrentShop()
 		{
-			return Mall.ShopsArrray[X / 10, Y / 10];
+			return Mall.ShopsArray[X / 10, Y / 10];
 		}
 
 		/// <summary>
@@ -346,7 +346,7 @@ namespace game
 				if (queryShop.DownShop != null && queryShop.DownShop.ShopType == ShopType.Food)
 					roomier++;
 				
-				if (roomier > 3 && IsNotNearVistedShop(queryShop, 30))
+				if (roomier > 3 && IsNotNearVisitedShop(queryShop, 30))
 				{
 					possibleQueryShops.Add(queryShop);
 					if (roomier > 6)
@@ -382,7 +382,7 @@ namespace game
 				if (queryShop.DownShop != null && queryShop.DownShop.ShopType == ShopType.Electronics)
 					roomier++;
 
-				if (roomier > 3 && IsNotNearVistedShop(queryShop, 30))
+				if (roomier > 3 && IsNotNearVisitedShop(queryShop, 30))
 				{
 					possibleQueryShops.Add(queryShop);
 					if (roomier > 6)
@@ -422,7 +422,7 @@ namespace game
 				// a visited clothing shop, women within 30.
 				if (roomier > 2)
 				{
-					if (IsNotNearVistedShop(queryShop, Type == MinimalistType.Male ? 20 : 30))
+					if (IsNotNearVisitedShop(queryShop, Type == MinimalistType.Male ? 20 : 30))
 					{
 						possibleQueryShops.Add(queryShop);
 						if (roomier > 5)
@@ -444,14 +444,14 @@ namespace game
 		/// Only visited shops of the same type count. A shop strictly closer than distance is
 		/// rejected.
 		/// </summary>
-		private bool IsNotNearVistedShop(Shop queryShop, int distance)
+		private bool IsNotNearVisitedShop(Shop queryShop, int distance)
 		{
-			foreach (Shop vistedShop in ShopsBeenTo)
+			foreach (Shop visitedShop in ShopsBeenTo)
 			{
-				if (vistedShop.ShopType != queryShop.ShopType)
+				if (visitedShop.ShopType != queryShop.ShopType)
 					continue;
 				
-				if (Game.DistanceFrom(vistedShop.Position, queryShop.Position) < distance)
+				if (Game.DistanceFrom(visitedShop.Position, queryShop.Position) < distance)
 					return false;
 			}
 			
@@ -771,7 +771,7 @@ namespace game
 				if (transitionSteps.Count > 0)
 				{
 					Node firstNode = (Node) transitionSteps[0];
-					return this.Mall.ShopsArrray[firstNode.x, firstNode.y];
+					return this.Mall.ShopsArray[firstNode.x, firstNode.y];
 				}
 				else
 					return null;

@@ -147,24 +147,24 @@ namespace game
         /// </summary>
         public Shop LeftShop
         {
-            get { if (X != 0) return Mall.ShopsArrray[X/10 - 1,Y/10]; else return null; }
+            get { if (X != 0) return Mall.ShopsArray[X/10 - 1,Y/10]; else return null; }
         }
 
         public Shop RightShop
         {
             // 790 is the last column (79*10), so the right-hand edge has no neighbour.
-            get { if (X != 790) return Mall.ShopsArrray[X / 10 + 1, Y / 10]; else return null; }
+            get { if (X != 790) return Mall.ShopsArray[X / 10 + 1, Y / 10]; else return null; }
         }
 
         public Shop UpShop
         {
-            get { if (Y != 0) return Mall.ShopsArrray[X / 10, Y / 10 - 1]; else return null; }
+            get { if (Y != 0) return Mall.ShopsArray[X / 10, Y / 10 - 1]; else return null; }
         }
 
         public Shop DownShop
         {
             // 540 is the last row (54*10), the bottom of the 550-pixel play area.
-            get { if (Y != 540) return Mall.ShopsArrray[X / 10, Y / 10 + 1]; else return null; }
+            get { if (Y != 540) return Mall.ShopsArray[X / 10, Y / 10 + 1]; else return null; }
         }
 
         /// <summary>
