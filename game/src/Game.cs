@@ -37,8 +37,7 @@ namespace game
         {
             int dx = Math.Abs(point1.X - point2.X);
             int dy = Math.Abs(point1.Y - point2.Y);
-            double c = Math.Sqrt(dx * dx + dy * dy);
-            return c;
+            return Math.Sqrt(dx * dx + dy * dy);
         }
 
         [STAThread]
@@ -79,7 +78,6 @@ namespace game
 
             // The bottom 50 pixels (y 550 to 600) are the interface strip; the play area is the
             // 800x550 above it.
-            Rectangle a = new Rectangle(new Point(0, 550), new Size(800, 50));
 
             Surface interfaceSurface = new Surface("shop.png");
             interfaceSurface = interfaceSurface.CreateStretchedSurface(new Size(800,50));

@@ -98,9 +98,7 @@ namespace game
         /// </summary>
         public bool TakeOffMoney(ShopType shopType)
         {
-            decimal shopCost = 0;
-
-            shopCost = GetShopCost(shopType);
+            decimal shopCost = GetShopCost(shopType);
 
             if (Money < shopCost)
             { return false; }
@@ -144,9 +142,8 @@ namespace game
         {
             decimal value = 0;
 
-            foreach (Sprite sprite in Shops)
+            foreach (Shop shop in Shops)
             {
-                Shop shop = (Shop)sprite;
                 if (shop.ShopType == shopType)
                     value ++;
             }
@@ -235,7 +232,7 @@ namespace game
                         }
                         else
                         {
-                            Minimalist newMinimalist = new Minimalist((MinimalistType)(random.Next(2) == 1 ? 1 : 0), 200, BirthPosition);
+                            Minimalist newMinimalist = new Minimalist((MinimalistType)random.Next(2), 200, BirthPosition);
                             AddMinimalist(newMinimalist);
                         }
                     }

@@ -59,8 +59,7 @@ namespace game
 		public void UpdateSurface()
 		{
 			// The image file is named after the type, for example "Male.png".
-			Surface image = new Surface(""+Type+".png");
-			Surface = image;
+			Surface = new Surface(""+Type+".png");
 			Surface.TransparentColor = Color.Transparent;
 			Surface.Transparent = true;
 			Surface.Update();
@@ -176,7 +175,7 @@ namespace game
 				}
 				
 				if (cost > 0)
-					Mall.AddTextMessage(Position, cost > 0 ? "$" + cost.ToString("n0") + "" : "", 10, textColor, 10);
+					Mall.AddTextMessage(Position, "$" + cost.ToString("n0"), 10, textColor, 10);
 				
 				Mall.Money += cost;
 			}
@@ -315,11 +314,7 @@ namespace game
 					}
 				}
 			}
-			if (closestFloor != null)
-			{
-				return closestFloor;
-			}
-			return null;
+			return closestFloor;
 		}
 		
 		/// <summary>
@@ -620,10 +615,7 @@ namespace game
 					}
 				}
 			}
-			if (closestEntrance != null)
-				return closestEntrance;
-			
-			return null;
+			return closestEntrance;
 		}
 		
 		/// <summary>

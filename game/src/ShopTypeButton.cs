@@ -27,12 +27,10 @@ namespace game
 		{
 			if (args == null)
 				throw new ArgumentNullException("args");
-			Point a;
-			Point b = args.Position;
 			// The mouse position is shifted into the interface bar's coordinates before
 			// hit-testing.
-			a = new Point(b.X - Game.interfaceBar.Position.X, args.Position.Y - Game.interfaceBar.Position.Y);
-			if (IntersectsWith(a))
+			Point position = new Point(args.Position.X - Game.interfaceBar.Position.X, args.Position.Y - Game.interfaceBar.Position.Y);
+			if (IntersectsWith(position))
 			{
 				if (args.ButtonPressed)
 				{
