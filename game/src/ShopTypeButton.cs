@@ -56,8 +56,8 @@ namespace game
 			// Wraps around: Floor minus one becomes Electronics, and Electronics plus one becomes
 			// Floor.
 			int newType = ((int)ShopType-1);
-			if (newType < 2)
-				newType = 5;
+			if (newType < (int)ShopType.Floor)
+				newType = (int)ShopType.Electronics;
 			ShopType = (ShopType)newType;
 			Update();
 		}
@@ -65,8 +65,8 @@ namespace game
 		public void GoForward()
 		{
 			int newType = ((int)ShopType+1);
-			if (newType > 5)
-				newType = 2;
+			if (newType > (int)ShopType.Electronics)
+				newType = (int)ShopType.Floor;
 			ShopType = (ShopType)newType;
 			Update();
 		}
