@@ -507,12 +507,7 @@ namespace SimpleDungeon
                 {
                     if (RegionMap[x, y].hasTerrain())
                     {
-                        bool isPassable = RegionMap[x, y].isPassable(ref mon);
-                        if (isPassable)
-                            return true;
-                        else
-                            return false;
-
+                        return RegionMap[x, y].isPassable(ref mon);
                     }
                     else
                         return false;
@@ -552,12 +547,7 @@ namespace SimpleDungeon
                     if (RegionMap[x, y].hasTerrain())
                     {
                         Monster m = RegionMap[player_loc_x, player_loc_y].GetMonster();
-                        bool isPassable = RegionMap[x, y].isPassable(ref m);
-                        if (isPassable)
-                            return true;
-                        else
-                            return false;
-
+                        return RegionMap[x, y].isPassable(ref m);
                     }
                     else
                         return false;

@@ -49,8 +49,7 @@ namespace SimpleDungeon
         /// </summary>
         public Item Copy()
         {
-            Item x = new Item(mName, mIndicator, mUsable, mPower, mPoints, mFilename, mDesc);
-            return x;
+            return new Item(mName, mIndicator, mUsable, mPower, mPoints, mFilename, mDesc);
         }
         #endregion
     }

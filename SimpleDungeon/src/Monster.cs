@@ -230,8 +230,7 @@ internal class Monster
 	/// </summary>
 	public Monster Copy()
 	{
-		Monster m = new Monster(mName, mIndicator, mMovement, mOffense, mDefense, mViewRange, mFilename, mDesc); 
-		return m;
+		return new Monster(mName, mIndicator, mMovement, mOffense, mDefense, mViewRange, mFilename, mDesc);
 	}
 }
 }

@@ -71,8 +71,7 @@ internal class Terrain
 
 	public Terrain Copy()
 	{
-		Terrain t = new Terrain(mName, mIndicator, mObstructPath, mObstructView, mBreakable, mFilename, mDesc); 
-		return t;
+		return new Terrain(mName, mIndicator, mObstructPath, mObstructView, mBreakable, mFilename, mDesc);
 	}
 }
 }
