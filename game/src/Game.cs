@@ -78,7 +78,6 @@ namespace game
 
             // The bottom 50 pixels (y 550 to 600) are the interface strip; the play area is the
             // 800x550 above it.
-
             Surface interfaceSurface = new Surface("shop.png");
             interfaceSurface = interfaceSurface.CreateStretchedSurface(new Size(800,50));
 
